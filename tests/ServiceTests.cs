@@ -23,7 +23,8 @@ public class ServiceTests
             printer.Open();
 
             string file = Path.Combine(folder, "Events.dat");
-            Drop(file, "A\t1\t2\thello|B\t3\t4\t5\t6|E\t9|C\t7|D\t8|");
+            // records with a missing field or a non-numeric value are skipped
+            Drop(file, "A\t1|C\tx|A\t1\t2\thello|B\t3\t4\t5\t6|E\t9|C\t7|D\t8|");
             // the events are raised after the file is deleted
             for (int i = 0; i < 50 && events.Count < 4; i++) Thread.Sleep(100);
             Assert.Equal(4, events.Count);

@@ -29,10 +29,10 @@ public class XMLConfiguratorTests
     [Fact]
     public void RefusedChangePrintsMessage()
     {
-        Assert.Equal("Unable to set Configuration.xml", Run("del COM1 printer1"));
+        Assert.Equal("Unable to set Configuration.xml", Run("del COM1 printer1", 1));
     }
 
-    private string Run(string arguments)
+    private string Run(string arguments, int exitCode = 0)
     {
         ProcessStartInfo start = new ProcessStartInfo("mono",
             "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XMLConfigurator.exe") + "\" " + arguments);
@@ -43,7 +43,7 @@ public class XMLConfiguratorTests
         {
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
-            Assert.Equal(0, process.ExitCode);
+            Assert.Equal(exitCode, process.ExitCode);
             return output;
         }
     }

@@ -156,7 +156,9 @@ namespace Service
                                // Kind A needs four fields: two integers and a text value. Kind B
                                // needs five fields, all integers after the kind. Kinds C and D
                                // need two fields with one integer. A record with fewer fields or a
-                               // non-numeric value throws out of the loop.
+                               // non-numeric value is skipped.
+                               try
+                               {
                                if (campo[0] == "A")
                                {
                                    // Events is invoked without a null check, so a handler must be
@@ -175,6 +177,10 @@ namespace Service
                                {
                                    Events(this, new myEventsArgs(campo[0], (int)Convert.ChangeType(campo[1], typeof(int))));
                                }
+                               }
+                               catch (FormatException) { }
+                               catch (OverflowException) { }
+                               catch (IndexOutOfRangeException) { }
                            }
                        }
 

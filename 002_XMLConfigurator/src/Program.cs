@@ -39,7 +39,7 @@ namespace XMLConfigurator
                     // if service is found, add or delete the device entry
                     bool error_so = true;
                     // Counts failed attempts; the check runs before the increment, so the eleventh
-                    // failure exits, without any delay between tries.
+                    // failure exits, half a second after the tenth.
                     int count_so = 0;
                     while (error_so)
                     {
@@ -64,13 +64,13 @@ namespace XMLConfigurator
                             if (count_so >= 10)
                             {
                                 Console.Write("Unable to set Configuration.xml");
-                                // Exit code is 0 here, the same as a normal finish, so a caller
-                                // cannot tell the two apart by code.
-                                System.Environment.Exit(0);
+                                // Exit code 1 tells a caller that the configuration failed.
+                                System.Environment.Exit(1);
                             }
                             else
                             {
                                 count_so++;
+                                System.Threading.Thread.Sleep(500);
                             }
                         }
                     }
@@ -112,12 +112,13 @@ namespace XMLConfigurator
                             if (count_pod >= 10)
                             {
                                 Console.Write("Unable to set Configuration.xml");
-                                // Also exits with code 0 after the eleventh failed attempt.
-                                System.Environment.Exit(0);
+                                // Also exits with code 1 after the eleventh failed attempt.
+                                System.Environment.Exit(1);
                             }
                             else
                             {
                                 count_pod++;
+                                System.Threading.Thread.Sleep(500);
                             }
                         }
                     }
