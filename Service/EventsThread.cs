@@ -18,7 +18,7 @@ namespace Service
         private int longParameterB;
         private int longParameterC;
         private int longParameterD;
-        private string strinParameter;
+        private string stringParameter;
 
         public myEventsArgs(string type, int parameter)
         {
@@ -31,7 +31,7 @@ namespace Service
             typeEvent = type;
             longParameterA = parameter1;
             longParameterB = parameter2;
-            strinParameter = parameter;
+            stringParameter = parameter;
         }
 
         public myEventsArgs(string type, int parameter1, int parameter2, int parameter3, int parameter4)
@@ -74,7 +74,7 @@ namespace Service
         
         public string getParameter
         {
-            get { return strinParameter; }
+            get { return stringParameter; }
         }
 
     }
@@ -117,9 +117,9 @@ namespace Service
 
                      if(Arq != null)
                      {
-                        System.IO.StreamReader Sw = new System.IO.StreamReader(Arq);
-                        lerTodosTexto = Sw.ReadToEnd();
-                        Sw.Close();
+                        System.IO.StreamReader Sr = new System.IO.StreamReader(Arq);
+                        lerTodosTexto = Sr.ReadToEnd();
+                        Sr.Close();
                         Arq.Close();
                         if (lerTodosTexto.Length > 0) ler = true;
                      }
@@ -146,12 +146,12 @@ namespace Service
                            // trailing '|' yields an empty record whose first field matches no kind
                            // and is skipped.
                            String[] elemento = lerTodosTexto.Split(delimiterChars);
-                           char[] delimiterColunsms = { '\t' };
+                           char[] delimiterColumns = { '\t' };
                            
                            for (int i = 0; i < elemento.GetLength(0); i++)
                            {
 
-                               String[] campo = elemento[i].Split(delimiterColunsms);
+                               String[] campo = elemento[i].Split(delimiterColumns);
 
                                // Kind A needs four fields: two integers and a text value. Kind B
                                // needs five fields, all integers after the kind. Kinds C and D
